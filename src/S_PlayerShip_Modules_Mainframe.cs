@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class S_PlayerShip_Modules_Mainframe : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
