@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Thrusters. When broken they are switched off, their lever is locked, and the ship goes to Alert.
 /// </summary>
-public class S_PlayerShip_Modules_Thrusters : MonoBehaviour
+public partial class S_PlayerShip_Modules_Thrusters : MonoBehaviour
 {
     public bool moduleEnabled = false;
 

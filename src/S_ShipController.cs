@@ -35,6 +35,7 @@ public class S_ShipController : MonoBehaviour
     public Transform shipCameraTransform;
     public Transform shipCameraContainerInsideShip;
     public Transform shipCameraContainerOutsideShip;
+    public M_ShipStatusData shipStatusData;
 
     private Rigidbody rb;
     private Camera playerCamera;
