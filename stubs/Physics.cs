@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: rigid bodies, colliders taken as boxes, casts and overlaps, and
-// the trigger and collision messages. Bodies pass through each other: there is no contact response.
+// the trigger and collision messages. A moving body is kept out of still colliders; moving bodies
+// pass through each other.
 using System;
 using System.Collections.Generic;
 
@@ -130,6 +131,9 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
+        /// <summary>The layer collision matrix of the project settings: the layers each layer ignores.</summary>
+        internal static readonly int[] layersIgnored = new int[32];
+
         /// <summary>An oriented box in world space.</summary>
         internal struct Box
         {
@@ -235,35 +239,38 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        static bool Overlap(Box a, Box b)
+        /// <summary>How deep the boxes overlap (0 or less when apart), and the direction that parts b from a.</summary>
+        static float Overlap(Box a, Box b, out Vector3 normal)
         {
-            var R = new float[3, 3];
-            var AbsR = new float[3, 3];
-            for (int i = 0; i < 3; i++)
-                for (int j = 0; j < 3; j++)
-                {
-                    R[i, j] = Vector3.Dot(a.axes[i], b.axes[j]);
-                    AbsR[i, j] = MathF.Abs(R[i, j]) + 1e-6f;
-                }
+            normal = Vector3.up;
+            float best = float.MaxValue;
             Vector3 d = b.c - a.c;
-            float[] t = { Vector3.Dot(d, a.axes[0]), Vector3.Dot(d, a.axes[1]), Vector3.Dot(d, a.axes[2]) };
-            float[] ea = a.half, eb = b.half;
-            for (int i = 0; i < 3; i++)
-                if (MathF.Abs(t[i]) > ea[i] + eb[0] * AbsR[i, 0] + eb[1] * AbsR[i, 1] + eb[2] * AbsR[i, 2]) return false;
-            for (int j = 0; j < 3; j++)
-                if (MathF.Abs(t[0] * R[0, j] + t[1] * R[1, j] + t[2] * R[2, j]) > ea[0] * AbsR[0, j] + ea[1] * AbsR[1, j] + ea[2] * AbsR[2, j] + eb[j]) return false;
-            for (int i = 0; i < 3; i++)
-            {
-                int i1 = (i + 1) % 3, i2 = (i + 2) % 3;
-                for (int j = 0; j < 3; j++)
+            var axes = new List<Vector3>(15);
+            axes.AddRange(a.axes);
+            axes.AddRange(b.axes);
+            foreach (Vector3 x in a.axes)
+                foreach (Vector3 y in b.axes)
                 {
-                    int j1 = (j + 1) % 3, j2 = (j + 2) % 3;
-                    float ra = ea[i1] * AbsR[i2, j] + ea[i2] * AbsR[i1, j];
-                    float rb = eb[j1] * AbsR[i, j2] + eb[j2] * AbsR[i, j1];
-                    if (MathF.Abs(t[i2] * R[i1, j] - t[i1] * R[i2, j]) > ra + rb) return false;
+                    Vector3 cross = Vector3.Cross(x, y);
+                    if (cross.sqrMagnitude > 1e-6f) axes.Add(cross.normalized);
+                }
+            foreach (Vector3 axis in axes)
+            {
+                float ra = 0f, rb = 0f;
+                for (int i = 0; i < 3; i++)
+                {
+                    ra += a.half[i] * MathF.Abs(Vector3.Dot(a.axes[i], axis));
+                    rb += b.half[i] * MathF.Abs(Vector3.Dot(b.axes[i], axis));
+                }
+                float dist = Vector3.Dot(d, axis), depth = ra + rb - MathF.Abs(dist);
+                if (depth < 0f) return depth;
+                if (depth < best)
+                {
+                    best = depth;
+                    normal = dist < 0f ? -axis : axis;
                 }
             }
-            return true;
+            return best;
         }
 
         static Dictionary<(int, int), (Collider, Collider)> triggerPairs = new Dictionary<(int, int), (Collider, Collider)>();
@@ -289,7 +296,10 @@ namespace UnityEngine
                 {
                     Box b = boxes[j];
                     if ((a.body == null && b.body == null) || (object)a.body == b.body) continue;
-                    if (a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z || !Overlap(a, b)) continue;
+                    if ((layersIgnored[a.collider.gameObject.layer] & (1 << b.collider.gameObject.layer)) != 0) continue;
+                    if (a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
+                    float depth = Overlap(a, b, out Vector3 normal);
+                    if (depth < 0f) continue;
                     var key = a.collider.id < b.collider.id ? (a.collider.id, b.collider.id) : (b.collider.id, a.collider.id);
                     if (a.collider.isTrigger || b.collider.isTrigger)
                     {
@@ -300,6 +310,8 @@ namespace UnityEngine
                     {
                         collisions.Add(key);
                         if (!collisionPairs.Contains(key)) entered.Add((a, b));
+                        if (Moving(a.body) && !Moving(b.body)) PushOut(a.body, -normal, depth);
+                        else if (Moving(b.body) && !Moving(a.body)) PushOut(b.body, normal, depth);
                     }
                 }
             }
@@ -313,6 +325,16 @@ namespace UnityEngine
             }
             triggerPairs = triggers;
             collisionPairs = collisions;
+        }
+
+        static bool Moving(Rigidbody body) => body != null && !body.isKinematic;
+
+        /// <summary>The one contact response: a moving body is put back out of a still collider and stops going into it.</summary>
+        static void PushOut(Rigidbody body, Vector3 normal, float depth)
+        {
+            body.transform.position += normal * depth;
+            float into = Vector3.Dot(body.linearVelocity, normal);
+            if (into < 0f) body.linearVelocity -= normal * into;
         }
 
         static void Send(Collider a, Collider b, string message)
