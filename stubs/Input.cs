@@ -14,7 +14,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> pressedSinceLastFrame = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static Vector2 mouseDelta;
         internal static float scrollDelta;
@@ -22,10 +22,8 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             down.Clear();
-            foreach (KeyCode k in held)
-                if (!heldLastFrame.Contains(k)) down.Add(k);
-            heldLastFrame.Clear();
-            heldLastFrame.UnionWith(held);
+            down.UnionWith(pressedSinceLastFrame);
+            pressedSinceLastFrame.Clear();
         }
 
         internal static void EndFrame()
