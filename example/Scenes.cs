@@ -114,8 +114,12 @@ public static class Scenes
         Box(go, V(0, 1.5f, 0), V(3, 3, 1.5f), true);
         go.layer = CollideWithPlayer;
         var door = go.GetComponent<S_PlayerShip_Door>();
-        Host.Set(door, "leftDoorPart", Obj("Left", go.transform, V(-0.75f, 1.5f, 0)).transform);
-        Host.Set(door, "rightDoorPart", Obj("Right", go.transform, V(0.75f, 1.5f, 0)).transform);
+        foreach (string part in new[] { "leftDoorPart", "rightDoorPart" })
+        {
+            var piece = Obj(part == "leftDoorPart" ? "Left" : "Right", go.transform, V(part == "leftDoorPart" ? -0.75f : 0.75f, 1.5f, 0));
+            Box(piece, Vector3.zero, V(1.5f, 3, 0.2f));
+            Host.Set(door, part, piece.transform);
+        }
         var sound = Audio(go);
         sound.clip = new AudioClip("DoorSlide");
         Host.Set(door, "doorSound", sound);
@@ -196,6 +200,7 @@ public static class Scenes
         var walking = body.GetComponent<BRIDAVAN_FirstPersonControllerRigidbody>();
         walking.playerCamera = camera.transform;
         Host.Set(walking, "groundMask", (LayerMask)(1 << Ground));
+        Host.Set(walking, "groundCheck", Obj("GroundCheck", body.transform, Vector3.zero).transform);
         body.GetComponent<BRIDAVAN_FirstPersonControllerRigidbodyInSpace>().enabled = false;
 
         var interactor = camera.GetComponent<S_PlayerInteractor>();
@@ -259,6 +264,7 @@ public static class Scenes
         generator.lights = new[] { Obj("Light0", t, V(-3, 2.9f, 0)), Obj("Light1", t, V(3, 2.9f, 0)) };
         generator.screenCanvas = Ui("GeneratorScreen", generator.transform);
         generator.statusBar = Bar("GeneratorBar", generator.screenCanvas.transform);
+        Ui("GeneratorScreenText", generator.screenCanvas.transform, typeof(TextMeshProUGUI), typeof(S_UIUtils_RandomTextGenerator));
         ps.electricGenerator = generator;
 
         var detector = Obj("Detector", t, V(-1.5f, 0, -7), typeof(S_PlayerShip_Modules_Detector)).GetComponent<S_PlayerShip_Modules_Detector>();
@@ -268,7 +274,6 @@ public static class Scenes
         detector.canvasEnemyDetection = Ui("EnemyDetection", detector.transform);
         detector.canvasResourcesDetection = Ui("ResourcesDetection", detector.transform);
         detector.statusBar = Bar("DetectorBar", detector.screenCanvas.transform);
-        Ui("DetectorScreenText", detector.screenCanvas.transform, typeof(TextMeshProUGUI), typeof(S_UIUtils_RandomTextGenerator));
         ps.detector = detector;
 
         var thrusters = Obj("Thrusters", t, V(-3, 0, -7), typeof(S_PlayerShip_Modules_Thrusters)).GetComponent<S_PlayerShip_Modules_Thrusters>();
@@ -342,7 +347,7 @@ public static class Scenes
         Place(Rock("OilRock", M_MineableResource.MineableType.Oil), V(9.7f, 1.4f, -4));
         Place(Rock("EnergyRock", M_MineableResource.MineableType.Energy), V(9.7f, 2.6f, -4));
         Place(Rock("VoidoliteRock", M_MineableResource.MineableType.Voidolite), V(9.7f, 1.4f, -2.8f));
-        Place(Debris("Debris"), V(9.7f, 1.4f, -5.2f));
+        Place(Debris("Debris"), V(9.6f, 1.4f, -4.8f));
 
         // The environment and its prefabs.
         var environment = Obj("Environment", null, Vector3.zero, typeof(S_EnvironmentGenerator)).GetComponent<S_EnvironmentGenerator>();

@@ -19,6 +19,11 @@ public class S_UIPlayer_DisplayCanvasGroupAliveStatus : MonoBehaviour
         AliveStatusChanged(S_GeneralControl.instance.player.isAlive);
     }
 
+    private void OnDestroy()
+    {
+        S_Player.OnAliveStatusChanged -= AliveStatusChanged;
+    }
+
     void AliveStatusChanged(bool newState)
     {
         // The event can arrive before Start has cached the component.

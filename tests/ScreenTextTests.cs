@@ -1,6 +1,4 @@
-using System.Linq;
 using TMPro;
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,12 +8,10 @@ public class ScreenTextTests
     [Fact]
     public void TextHasTheColumnsAndRowsAndChangesAfterTheInterval()
     {
-        Host.Reset();
-        var screen = new GameObject("Screen", typeof(TextMeshProUGUI), typeof(S_UIUtils_RandomTextGenerator));
-        var generator = screen.GetComponent<S_UIUtils_RandomTextGenerator>();
-        var text = screen.GetComponent<TextMeshProUGUI>();
+        Play.Game();
+        var generator = UnityEngine.GameObject.Find("GeneratorScreenText").GetComponent<S_UIUtils_RandomTextGenerator>();
+        var text = generator.GetComponent<TextMeshProUGUI>();
         generator.SetNumberOfRows(2);
-        Host.Frame();
 
         string[] rows = text.text.Split('\n');
         Assert.Equal(2, rows.Length);
@@ -27,10 +23,12 @@ public class ScreenTextTests
             Assert.All(row.Replace(" ", ""), ch => Assert.True(char.IsDigit(ch) || "!@#$%^&*()-_=+[]{}|;:,.<>?/".Contains(ch)));
         }
 
+        generator.SetUpdateInterval(1f);
+        UnityEngine.Host.Run(0.25f);
         string first = text.text;
-        Host.Run(0.1f);
+        UnityEngine.Host.Run(0.5f);
         Assert.Equal(first, text.text);
-        Host.Run(0.15f);
+        UnityEngine.Host.Run(0.6f);
         Assert.NotEqual(first, text.text);
     }
 }
