@@ -22,6 +22,7 @@ public static class Play
     public static void Do(params string[] commands)
     {
         foreach (string c in commands) Program.Run(c.Split(' '));
+        Xunit.Assert.Empty(Host.Errors);
     }
 
     public static S_GeneralControl Control => S_GeneralControl.instance;
