@@ -31,7 +31,7 @@ public static class View
         string hud = string.Join(", ", huds.Where(h => h.GetComponent<CanvasGroup>().alpha > 0).Select(h => h.name));
         var health = player.healthSystem;
         string screen = $"screen: overlay {control.blackoutCanvasGroup.alpha:0.00} | prompts: {(prompts.Count == 0 ? "none" : string.Join(", ", prompts))}"
-            + $" | oil {player.text_Oil.text} energy {player.text_Energy.text} debris {player.text_Debris.text} voidolite {player.voidoliteBar.scale.x:0.00}"
+            + $" | oil {player.text_Oil.text} energy {player.text_Energy.text} debris {player.text_Debris.text} voidolite {player.voidoliteBar.scale.x:0.000}"
             + $" | health {health.currentHealth:0} stamina {health.currentStamina:0.0} | tool {ToolNames[player.weaponSystem.currentWeaponToolIndex]} | {(player.isAlive ? "alive" : "dead")}, showing {hud}";
 
         var zones = Host.All<S_PlayerShip_ColliderDetector>().Where(z => z.insideCollider).Select(z => z.myType.ToString());
