@@ -57,8 +57,8 @@ public class BRIDAVAN_FirstPersonControllerRigidbody : MonoBehaviour
         rb = GetComponent<Rigidbody>();
         rb.useGravity = false;
         rb.freezeRotation = true;
-        // A very small mass keeps impulses from Jump and collisions with the ship from being
-        // damped by weight; jumpForce 5 on mass 0.1 gives a 50 unit/s kick.
+        // A very small mass keeps collisions with the ship from being damped by weight; Jump is a
+        // velocity change, so jumpForce 5 gives a 5 unit/s kick whatever the mass.
         rb.mass = 0.1f;
 
         Cursor.lockState = CursorLockMode.Locked;
@@ -278,7 +278,7 @@ public class BRIDAVAN_FirstPersonControllerRigidbody : MonoBehaviour
     void Jump()
     {
         Vector3 jumpDirection = -gravityDirection.normalized;
-        rb.AddForce(jumpDirection * jumpForce, ForceMode.Impulse);
+        rb.AddForce(jumpDirection * jumpForce, ForceMode.VelocityChange);
     }
 
     public void SetGravityDirection(Vector3 newDirection)

@@ -177,8 +177,8 @@ public class M_Voidmite : MonoBehaviour
         }
         else
         {
-            // While the player is dead every creature falls back to wandering.
-            if (currentState != SkullState.Wander)
+            // While the player is dead every living creature falls back to wandering.
+            if (currentState != SkullState.Wander && currentState != SkullState.Dead)
             {
                 ChangeState(SkullState.Wander);
             }
@@ -244,9 +244,8 @@ public class M_Voidmite : MonoBehaviour
     public void TakeDamage(float amount, Vector3 hitDirection)
     {
         myHealth -= amount;
-        // Death happens only below zero, so health reaching exactly zero leaves the creature
-        // alive.
-        if (myHealth < 0)
+        // Death happens once health reaches zero.
+        if (myHealth <= 0)
         {
             healthBar.DisableBar();
             CreatureDead();
@@ -461,9 +460,9 @@ public class M_Voidmite : MonoBehaviour
             // Smoothly rotate towards the look rotation
             transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 
-            // If we're using a separate skull model, we don't want to rotate it
-            // This prevents the skull from rotating on its own axes
-            if (skullModel != null)
+            // If we're using a separate skull model, we don't want to rotate it, save for its idle
+            // spin while wandering. This prevents the skull from rotating on its own axes
+            if (skullModel != null && currentState != SkullState.Wander)
             {
                 // Save the local position to restore after rotation
                 Vector3 localPos = skullModel.localPosition;

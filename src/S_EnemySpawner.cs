@@ -83,10 +83,13 @@ public class S_EnemySpawner : MonoBehaviour
         // Find spawn point
         Vector3? spawnPosition = FindValidSpawnPosition();
 
-        float distance = Random.Range(minSpawnDistanceFromPlayer, maxSpawnDistanceFromPlayer);
-        // The spawn point is a random point inside a sphere of the chosen radius, so it may lie
-        // closer to the player than the minimum distance.
-        spawnPosition = playerTransform.position + distance * Random.insideUnitSphere;
+        if (spawnPosition == null)
+        {
+            float distance = Random.Range(minSpawnDistanceFromPlayer, maxSpawnDistanceFromPlayer);
+            // With no valid position found, the spawn point is a random point on a sphere of the
+            // chosen radius, which may be on screen.
+            spawnPosition = playerTransform.position + distance * Random.insideUnitSphere.normalized;
+        }
 
         // Spawn the enemy
         GameObject newEnemy = Instantiate(enemyPrefab, spawnPosition.Value, Quaternion.identity, transform);
@@ -110,7 +113,7 @@ public class S_EnemySpawner : MonoBehaviour
             ) * distance;
 
             // Full proposed position
-            Vector3 proposedPosition = playerTransform.position + distance * Random.insideUnitSphere;
+            Vector3 proposedPosition = playerTransform.position + offset;
             // The proposed point is flattened to the player's height before the visibility test.
             proposedPosition.y = playerTransform.position.y;
 
@@ -128,6 +131,8 @@ public class S_EnemySpawner : MonoBehaviour
                     continue;
                 }
             }
+
+            return proposedPosition;
         }
 
         // Could not find valid position

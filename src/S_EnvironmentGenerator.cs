@@ -35,6 +35,11 @@ public class S_EnvironmentGenerator : MonoBehaviour
         {
             spawnCenter = transform;
         }
+        // The container falls back to this object's transform before the first generation needs it.
+        if (environmentContainer == null)
+        {
+            environmentContainer = transform;
+        }
         // Runs in Awake so the environment exists before any Start, including this one's.
         GenerateEnvironmentElements();
     }

@@ -50,6 +50,8 @@ public class S_Interactables_BasicLever : MonoBehaviour, IInteractable
         {
             leverCurrentState = leverCurrentState == true ? false : true;
 
+            // Stops a turn still running, as DefineVisuals does, so two never fight over the handle.
+            StopAllCoroutines();
             StartCoroutine(Coroutine_Rotate(leverCurrentState));
         }
     }

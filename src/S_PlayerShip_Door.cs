@@ -25,6 +25,7 @@ public class S_PlayerShip_Door : MonoBehaviour
 
     private bool isOpen = false;
     private Coroutine doorCoroutine;
+    private Coroutine closeCoroutine;
 
     public bool skipSoundForFollowingStateChange = false;
 
@@ -52,11 +53,12 @@ public class S_PlayerShip_Door : MonoBehaviour
     }
     public void SetDoorState(bool state)
     {
-        // Ignores repeat requests, and stops any move still running so it can't pull the parts
-        // back toward an old target.
+        // Ignores repeat requests, and stops any move still running, and any pending close, so
+        // neither can pull the parts back toward an old target.
         if (state != isOpen)
         {
             isOpen = state;
+            if (closeCoroutine != null) StopCoroutine(closeCoroutine);
             if (doorCoroutine != null) StopCoroutine(doorCoroutine);
             doorCoroutine = StartCoroutine(MoveDoorParts(isOpen));
         }
@@ -66,6 +68,8 @@ public class S_PlayerShip_Door : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
+            // The player is back in the doorway, so the close timer from the last exit is dropped.
+            if (closeCoroutine != null) StopCoroutine(closeCoroutine);
         }
     }
 
@@ -73,9 +77,10 @@ public class S_PlayerShip_Door : MonoBehaviour
     {
         if (other.CompareTag("Player") && isOpen)
         {
-            // Each exit starts its own timer. The timer closes the door only if it is still open
-            // when the delay ends.
-            StartCoroutine(CloseDoorAfterDelay());
+            // Each exit starts a fresh timer in place of any earlier one. The timer closes the door
+            // only if it is still open when the delay ends.
+            if (closeCoroutine != null) StopCoroutine(closeCoroutine);
+            closeCoroutine = StartCoroutine(CloseDoorAfterDelay());
         }
     }
 
@@ -85,6 +90,7 @@ public class S_PlayerShip_Door : MonoBehaviour
         if (isOpen)
         {
             isOpen = false;
+            if (doorCoroutine != null) StopCoroutine(doorCoroutine);
             doorCoroutine = StartCoroutine(MoveDoorParts(false));
         }
     }

@@ -41,7 +41,7 @@ public class S_PlayerShip_Modules_Detector : MonoBehaviour
     }
 
     /// <summary>
-    /// Health is clamped at 0. SystemBroke runs only on the hit that first drops health below zero.
+    /// Health is clamped at 0. SystemBroke runs only on the hit that first takes health to zero.
     /// </summary>
     public void DealDamage(float damage)
     {
@@ -49,7 +49,7 @@ public class S_PlayerShip_Modules_Detector : MonoBehaviour
 
         systemHealth -= damage;
 
-        if (systemHealth < 0f)
+        if (systemHealth <= 0f)
         {
             systemHealth = 0f;
 

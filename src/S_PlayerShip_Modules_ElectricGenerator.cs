@@ -74,7 +74,7 @@ public class S_PlayerShip_Modules_ElectricGenerator : MonoBehaviour
 
         systemHealth -= damage;
 
-        if (systemHealth < 0f)
+        if (systemHealth <= 0f)
         {
             systemHealth = 0f;
 

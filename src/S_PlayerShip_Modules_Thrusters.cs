@@ -67,7 +67,7 @@ public partial class S_PlayerShip_Modules_Thrusters : MonoBehaviour
 
         systemHealth -= damage;
 
-        if (systemHealth < 0f)
+        if (systemHealth <= 0f)
         {
             systemHealth = 0f;
 

@@ -105,8 +105,10 @@ public class JobTests
         Do("hold W+LeftShift 0.5");
         Assert.InRange(Body.position.z - z, 4f, 5f);
 
-        Do("press Space", "wait 0.05");
-        Assert.True(Body.position.y > 0.5f);
+        Do("press Space");
+        float peak = 0;
+        for (int i = 0; i < 60; i++, Host.Frame()) peak = Mathf.Max(peak, Body.position.y);
+        Assert.InRange(peak, 0.2f, 1f);
         Do("wait 3");
         Assert.InRange(Body.position.y, -0.01f, 0.01f);
 
@@ -249,6 +251,8 @@ public class JobTests
         Assert.Equal(2f, chamber.doorInside.transform.GetChild(1).localPosition.x - 0.75f, 2);
         Assert.True(chamber.leverInsideTheShip.leverCurrentState);
 
+        Do("hold D 1", "hold A 0.6", "wait 3.6");
+        Assert.Equal(2f, chamber.doorInside.transform.GetChild(1).localPosition.x - 0.75f, 2);
         Do("hold D 1", "wait 3.6");
         Assert.Equal(0f, chamber.doorInside.transform.GetChild(1).localPosition.x - 0.75f, 2);
     }
@@ -387,8 +391,13 @@ public class JobTests
         Assert.Empty(Host.All<M_Voidmite>());
 
         spawner.ForceSpawn();
-        Host.Frame();
         var mite = Host.All<M_Voidmite>().Single();
+        Vector3 fromPlayer = mite.transform.position - Body.position;
+        Assert.InRange(fromPlayer.magnitude, 8f, 25f);
+        Assert.Equal(0f, fromPlayer.y, 3);
+        Vector3 seen = Camera.main.WorldToViewportPoint(mite.transform.position);
+        Assert.False(seen.z > 0 && seen.x >= 0 && seen.x <= 1 && seen.y >= 0 && seen.y <= 1);
+        Host.Frame();
         var target = mite.currentChasingTarget.GetComponent<S_PlayerShipWeakPoint>();
         Assert.NotNull(target);
         spawner.gameObject.SetActive(false);
@@ -418,7 +427,7 @@ public class JobTests
         weakPoints[S_PlayerShipWeakPoint.WeakPointType.Detector].DealDamage(5);
         Assert.Equal(15f, Ship.detector.systemHealth);
 
-        weakPoints[S_PlayerShipWeakPoint.WeakPointType.Thruster].DealDamage(25);
+        weakPoints[S_PlayerShipWeakPoint.WeakPointType.Thruster].DealDamage(20);
         Assert.Equal(0f, Ship.thrusters.systemHealth);
         Assert.False(weakPoints[S_PlayerShipWeakPoint.WeakPointType.Thruster].IsAlive());
         Assert.False(Ship.thrusters.moduleEnabled);
@@ -427,6 +436,7 @@ public class JobTests
         Assert.Equal(M_ShipStatusData.Status.Alert, Control.s_ShipController.shipStatusData.myStatus);
 
         weakPoints[S_PlayerShipWeakPoint.WeakPointType.Generator].DealDamage(60);
+        Assert.Equal(0f, Ship.electricGenerator.systemHealth);
         Assert.False(Ship.HasElectricity());
     }
 

@@ -126,7 +126,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void VoidmiteSurvivesAtZeroDiesBelowItAndWandersWhileThePlayerIsDead()
+    public void VoidmiteRecoilsWhileAboveZeroDiesAtZeroOnceAndWandersWhileThePlayerIsDead()
     {
         Play.Game();
         var spawner = Object.FindAnyObjectByType<S_EnemySpawner>(FindObjectsInactive.Include);
@@ -138,10 +138,11 @@ public class RuleTests
         spawner.gameObject.SetActive(true);
         var mite = Host.All<M_Voidmite>()[0];
 
-        mite.TakeDamage(100, Vector3.forward);
+        mite.TakeDamage(50, Vector3.forward);
         Assert.True(mite.isAlive);
         Assert.Equal("Recoil", typeof(M_Voidmite).GetField("currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mite).ToString());
-        mite.TakeDamage(1, Vector3.forward);
+        mite.TakeDamage(50, Vector3.forward);
+        Assert.False(mite.isAlive);
         mite.TakeDamage(1, Vector3.forward);
         Assert.False(mite.isAlive);
         Assert.Single(mite.audioSource.played, "VoidmiteDead");
