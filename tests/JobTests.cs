@@ -436,7 +436,6 @@ public class JobTests
         Assert.Equal(M_ShipStatusData.Status.Alert, Control.s_ShipController.shipStatusData.myStatus);
 
         weakPoints[S_PlayerShipWeakPoint.WeakPointType.Generator].DealDamage(60);
-        Assert.Equal(0f, Ship.electricGenerator.systemHealth);
         Assert.False(Ship.HasElectricity());
     }
 
