@@ -37,7 +37,7 @@ public class S_Interactables_BasicLever : MonoBehaviour, IInteractable
 
         if(leverInitialState == false)
         {
-            rotationLever.Rotate(Vector3.up * -180);
+            rotationLever.Rotate(Vector3.up * -maxAngle);
             localOffEulers = rotationLever.localEulerAngles;
         }
     }
@@ -67,7 +67,7 @@ public class S_Interactables_BasicLever : MonoBehaviour, IInteractable
         float rotatedAngle = 0f;
         // Each frame turns by angularSpeed * deltaTime. With 120 and a 60 fps frame, that is 2
         // degrees, so about 90 frames for the half turn.
-        while (rotatedAngle < 180f)
+        while (rotatedAngle < maxAngle)
         {
             float delta = -angularSpeed * Time.deltaTime;
             rotatedAngle += Mathf.Abs(delta);
@@ -77,9 +77,9 @@ public class S_Interactables_BasicLever : MonoBehaviour, IInteractable
             yield return null;
         }
 
-        // The last step usually goes past 180 degrees. This turns back the excess, and the stored
+        // The last step usually goes past maxAngle. This turns back the excess, and the stored
         // pose below then sets the exact angle.
-        rotationLever.Rotate(-axis * (180 - rotatedAngle));
+        rotationLever.Rotate(-axis * (maxAngle - rotatedAngle));
 
         if(rotationOn)
         {
