@@ -83,7 +83,7 @@ public class BRIDAVAN_FirstPersonControllerRigidbodyInSpace : MonoBehaviour, IEn
             Debug.Log("DRAWING LINE RAY, Distance: " + Vector3.Distance(transform.position, groundTargetPosition));
             Debug.DrawLine(transform.position, groundTargetPosition, Color.green);
             // Moves at 3 units per second; ending needs both the position within 0.15 and the
-            // camera within 0.1 of 1.4 up.
+            // camera within 0.1 of the walking camera height.
             transform.position = Vector3.MoveTowards(transform.position, groundTargetPosition, 3 * Time.deltaTime);
 
             if(elapsedTime < rotationDuration)
@@ -108,11 +108,11 @@ public class BRIDAVAN_FirstPersonControllerRigidbodyInSpace : MonoBehaviour, IEn
             // The camera only starts moving once the player is within 1 unit of the floor point.
             if (distanceFromMyPositionToTarget < 1f)
             {
-                S_GeneralControl.instance.s_firstPersonController.playerCamera.transform.localPosition = Vector3.MoveTowards(S_GeneralControl.instance.s_firstPersonController.playerCamera.transform.localPosition, Vector3.up * 1.4f, 3 * Time.deltaTime);
+                S_GeneralControl.instance.s_firstPersonController.playerCamera.transform.localPosition = Vector3.MoveTowards(S_GeneralControl.instance.s_firstPersonController.playerCamera.transform.localPosition, Vector3.up * S_GeneralControl.instance.s_firstPersonController.cameraHeight, 3 * Time.deltaTime);
             }
 
             bool reachedPosition = distanceFromMyPositionToTarget < 0.15f;
-            bool hasFinishedCameraTranslation = Vector3.Distance(S_GeneralControl.instance.s_firstPersonController.playerCamera.transform.localPosition, Vector3.up * 1.4f) < 0.1f;
+            bool hasFinishedCameraTranslation = Vector3.Distance(S_GeneralControl.instance.s_firstPersonController.playerCamera.transform.localPosition, Vector3.up * S_GeneralControl.instance.s_firstPersonController.cameraHeight) < 0.1f;
 
             if (reachedPosition && hasFinishedCameraTranslation)
             {
