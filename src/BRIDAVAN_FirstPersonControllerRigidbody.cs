@@ -157,8 +157,7 @@ public class BRIDAVAN_FirstPersonControllerRigidbody : MonoBehaviour
         // left unchanged.
         if (groundPlane.Raycast(ray, out distance))
         {
-            Vector3 groundPosition = ray.GetPoint(distance);
-            this.transform.position = groundPosition;
+            this.transform.position = ray.GetPoint(distance);
         }
 
         EnableCamera();

@@ -68,8 +68,7 @@ public class BRIDAVAN_FirstPersonControllerRigidbodyInSpace : MonoBehaviour, IEn
         float distance;
         if (groundPlane.Raycast(ray, out distance))
         {
-            Vector3 groundPosition = ray.GetPoint(distance);
-            groundTargetPosition = groundPosition;
+            groundTargetPosition = ray.GetPoint(distance);
         }
 
         bool salir = false;

@@ -437,9 +437,7 @@ public class M_Voidmite : MonoBehaviour
         Vector2 randomCircle = Random.insideUnitCircle * wanderRadius;
         // The offset is a full 3D sphere, so wander targets vary in height too.
         Vector3 randomOffset = Random.insideUnitSphere * wanderRadius;
-        Vector3 newTarget = startPosition + randomOffset;
-
-        wanderTarget = newTarget;
+        wanderTarget = startPosition + randomOffset;
     }
 
 
